@@ -1,0 +1,7 @@
+namespace Assets.Storage.RapidWordSweeper
+{
+    class CheckGuestPasscodeReturnMessageType
+    {
+        public CheckGuestPasscodeReturnMessageType() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Storage.User
+{
+    class ChangePasswordEmailMessageType
+    {
+        public string email;
+        public ChangePasswordEmailMessageType() { }
+        public ChangePasswordEmailMessageType(string email) { this.email = email; }
+    }
+}

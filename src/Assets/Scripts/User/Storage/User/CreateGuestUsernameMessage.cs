@@ -1,0 +1,7 @@
+namespace Assets.Storage.User
+{
+    class CreateGuestUsernameMessageType
+    {
+        public CreateGuestUsernameMessageType() { }
+    }
+}
