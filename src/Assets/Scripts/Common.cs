@@ -397,7 +397,7 @@ public abstract class Common : MonoBehaviour {
 			if (diff>0.0001) {
 				AudioSource[] audios = GameObject.FindObjectsOfType<AudioSource>();
 				foreach (AudioSource audio in audios) {
-					if(audio.name == "Audio") {
+					if(audio.name == "Sound") {
 						audio.volume = (float)value;
 					}
 				}

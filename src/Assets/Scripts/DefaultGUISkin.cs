@@ -105,7 +105,7 @@ public class DefaultGUISkin
 
         if (buttonClicked)
         {
-            gameSpecific.PlayRandomSoundAlways("Audio/Menu/Click", 1);
+            gameSpecific.PlayRandomSoundAlways("Audio/Menu/Click", 1, 1, Vector3.zero);
         }
 
         return buttonClicked;

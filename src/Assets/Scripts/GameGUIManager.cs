@@ -113,15 +113,15 @@ public class GameGUIManager : MonoBehaviour {
                             foreach (TileScript tileScript in gameManager._tiles)
                             {
                                 BoxCollider boxCollider = tileScript.gameObject.GetComponent<BoxCollider>();
-                                boxCollider.size = new Vector3(GameData.rapidWordSweeperServices.collisionBoxSize, GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f);
+                                boxCollider.size = new Vector3((float)GameData.rapidWordSweeperServices.collisionBoxSize, (float)GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f);
                             }
 
                             gameManager.displayMenu = false;
                         }
 
-                        gameSpecific.audioVolume = defaultGUISkin.HorizontalScrollbarWithText("Sound Effects Volume", gameSpecific.audioVolume, 0.1f, 0, 1.1f, 4, 0);
-                        gameSpecific.musicVolume = defaultGUISkin.HorizontalScrollbarWithText("Music Volume", gameSpecific.musicVolume, 0.1f, 0, 1.1f, 4, 1);
-                        GameData.rapidWordSweeperServices.collisionBoxSize = defaultGUISkin.HorizontalScrollbarWithText("Tile Collision Box Size:", GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f, 0.25f, 1.1f, 5, 0);
+                        gameSpecific.audioVolume = defaultGUISkin.HorizontalScrollbarWithText("Sound Effects Volume", (float)gameSpecific.audioVolume, 0.1f, 0, 1.1f, 4, 0);
+                        gameSpecific.musicVolume = defaultGUISkin.HorizontalScrollbarWithText("Music Volume", (float)gameSpecific.musicVolume, 0.1f, 0, 1.1f, 4, 1);
+                        GameData.rapidWordSweeperServices.collisionBoxSize = defaultGUISkin.HorizontalScrollbarWithText("Tile Collision Box Size:", (float)GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f, 0.25f, 1.1f, 5, 0);
 
                         if (GameData.userLocalServices.passcode.Length > 0)
                         {

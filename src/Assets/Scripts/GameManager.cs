@@ -5,7 +5,6 @@ using Assets.Storage.General;
 using Assets.Storage.RapidWordSweeper;
 using LitJson;
 using UnityEngine;
-using Common=Assets.Storage.RapidWordSweeper.Common;
 
 public class GameManager : MonoBehaviour
 {
@@ -895,7 +894,7 @@ public class HintManager : MonoBehaviour {
 					}
 					ValidWords(currentBoard, currentHintList, validWords, 0);
 				}
-				else if(GameData.rapidWordSweeperServices.cheatMode == Assets.Storage.RapidWordSweeper.Data.CheatMode.None)
+				else if(GameData.rapidWordSweeperServices.cheatMode == Assets.Storage.RapidWordSweeper.Data.CheatMode.Complete)
 				{
 					ValidWords(currentBoard, GameData.currentLanguage.words, validWords, 0);
 				}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.Storage.RapidWordSweeper;
-using Assets.Storage.Sound;
 
 public class TileScript : MonoBehaviour
 {
@@ -225,7 +224,7 @@ public class TileScript : MonoBehaviour
     quad.hot = false;
     quad.character = character;
     BoxCollider boxCollider = quad.gameObject.GetComponent<BoxCollider>();
-    boxCollider.size = new Vector3(GameData.rapidWordSweeperServices.collisionBoxSize, GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f);
+    boxCollider.size = new Vector3((float)GameData.rapidWordSweeperServices.collisionBoxSize, (float)GameData.rapidWordSweeperServices.collisionBoxSize, 0.1f);
     return quad;
   }
 

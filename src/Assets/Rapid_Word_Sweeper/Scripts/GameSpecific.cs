@@ -4,9 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Storage.General;
-using Assets.Storage.LoginServer;
 using Assets.Storage.RapidWordSweeper;
-using Assets.Storage.RapidWordSweeper.Data;
+using static Assets.Storage.RapidWordSweeper.Data;
 
 public class GameSpecific: Common
 {

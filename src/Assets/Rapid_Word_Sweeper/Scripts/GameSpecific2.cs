@@ -1,9 +1,8 @@
 using LitJson;
 using UnityEngine;
 using Assets.Storage.General;
-using Assets.Storage.LoginServer;
 using Assets.Storage.RapidWordSweeper;
-using Assets.Storage.RapidWordSweeper.Data;
+using static Assets.Storage.RapidWordSweeper.Data;
 
 public class GameSpecific2 : GameSpecific
 {

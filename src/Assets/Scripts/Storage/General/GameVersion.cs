@@ -1,0 +1,9 @@
+namespace Assets.Storage.General
+{
+    public enum GameVersion
+    {
+        Demo,
+        Guest,
+        User
+    }
+}

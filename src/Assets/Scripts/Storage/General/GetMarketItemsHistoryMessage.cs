@@ -1,0 +1,7 @@
+namespace Assets.Storage.General
+{
+    class GetMarketItemsHistoryMessageType
+    {
+        public string Passcode = string.Empty;
+    }
+}
