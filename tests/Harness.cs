@@ -24,6 +24,8 @@ static class Harness
 	{
 		PlayerPrefs.path = Path.Combine(folder, "PlayerPrefs.json");
 		Application.dataPath = folder;
+		// The game's own settings load first, as at a real start, before any test writes the file.
+		RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
 		Console.SetOut(TextWriter.Synchronized(output));
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
