@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Assets.Storage.General;
@@ -121,10 +120,7 @@ public class AccountTests
 	// Sends a message to a one-reply server that answers data with this hash.
 	static bool Send(string data, string hash)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
+		string url = "http://127.0.0.1:" + FreePort() + "/";
 		HttpListener listener = new HttpListener();
 		listener.Prefixes.Add(url);
 		listener.Start();

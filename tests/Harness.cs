@@ -27,13 +27,19 @@ static class Harness
 		// The game's own settings load first, as at a real start, before any test writes the file.
 		RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
 		Console.SetOut(TextWriter.Synchronized(output));
+		int port = FreePort();
+		server.Start(port);
+		Message.url = "http://127.0.0.1:" + port + "/";
+		Scenes.Register();
+	}
+
+	public static int FreePort()
+	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		server.Start(port);
-		Message.url = "http://127.0.0.1:" + port + "/";
-		Scenes.Register();
+		return port;
 	}
 
 	public static void Load(string scene)

@@ -30,7 +30,7 @@ namespace UnityEngine
 			Object placeholder;
 			if (!placeholders.TryGetValue(path, out placeholder))
 			{
-				placeholder = (Object)Activator.CreateInstance(type == typeof(Texture) || type == typeof(Object) ? typeof(Texture) : type);
+				placeholder = (Object)Activator.CreateInstance(type);
 				placeholder.name = path;
 				placeholders[path] = placeholder;
 			}
