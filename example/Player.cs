@@ -151,7 +151,9 @@ public static class Player
 				return words.Length > 2 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out number)
 					&& Slide(string.Join(" ", words.Skip(1).Take(words.Length - 2)), number);
 			case "drag":
-				return Drag(words.Skip(1).Select(w => w.Split(',').Select(int.Parse).ToArray()).ToList());
+			case "hold":
+				List<int[]> cells = words.Skip(1).Select(w => w.Split(',').Select(int.Parse).ToArray()).ToList();
+				return words[0] == "drag" ? Drag(cells) : Hold(cells);
 			case "key":
 				return System.Enum.TryParse(rest, out key) && Key(key);
 			case "wait":

@@ -1,6 +1,6 @@
 // Starts Rapid Word Sweeper on its first scene, MainMenu, against the game's web server at the
 // address given, then reads one command a line and prints the screen after each:
-// click TEXT, type LABEL TEXT, slide LABEL VALUE, drag C,R C,R ..., key KEYCODE, wait SECONDS, quit.
+// click TEXT, type LABEL TEXT, slide LABEL VALUE, drag C,R C,R ..., hold C,R ..., key KEYCODE, wait SECONDS, quit.
 using System;
 using Assets.Storage.General;
 using UnityEngine;
