@@ -28,6 +28,9 @@ public class AccountTests
 		Click("Send Change Passcode to your Email");
 		Type("Change Passcode", Mailed("ann@example.com"));
 		Type("New Password", "newer");
+		Type("Confirm New Password", "newr");
+		Click("Change Passcode");
+		Assert.Contains(GUI.controls, c => c.text == "*Confirm New Password: ");
 		Type("Confirm New Password", "newer");
 		Click("Change Passcode");
 		Type("Password", "newer");

@@ -25,6 +25,11 @@ public class EventDispatcher
 		Listeners(eventName).Add(handler);
 	}
 
+	public void removeEventListener(string eventName, Action handler)
+	{
+		Listeners(eventName).Remove(handler);
+	}
+
 	public void removeEventListener(string eventName, Action<CEvent> handler)
 	{
 		Listeners(eventName).Remove(handler);

@@ -118,12 +118,18 @@ public abstract class Common : MonoBehaviour {
 			AccountChangePasscode = gui.TextField(AccountChangePasscode,3,1,1,1);
 			gui.Label("New Password: ",4,0,1,1);
 			AccountNewPassword = gui.PasswordField(AccountNewPassword,'*',4,1,1,1);
-			gui.Label("Confirm New Password: ",5,0,1,1);
+			if (AccountPasswordError) {
+				gui.Label("*Confirm New Password: ",5,0,1,1);
+			} else {
+				gui.Label("Confirm New Password: ",5,0,1,1);
+			}
 			AccountNewPassword2 = gui.PasswordField(AccountNewPassword2,'*',5,1,1,1);
 			if (AccountChangePasscodeMessage!=null && AccountChangePasscodeMessage.finished && AccountChangePasscodeMessage.returnMessage.errors.Count>0) {
 				gui.Label(AccountChangePasscodeMessage.printWarningsAndErrors(),6,0,1,-1);
 			}
 			if (gui.Button("Change Passcode",7,1,1,1)) {
+				AccountPasswordError = AccountNewPassword != AccountNewPassword2;
+				if (AccountNewPassword == AccountNewPassword2) {
 					ChangePasswordMessageType message = new ChangePasswordMessageType();
 					message.email = GameData.userLocalServices.email;
 					message.changeCode = Security.GetMd5Hash(AccountChangePasscode);
@@ -134,6 +140,7 @@ public abstract class Common : MonoBehaviour {
 					AccountChangePasscodeMessage.message.jsonMessage = JsonMapper.ToJson(message);
 					StartCoroutine(AccountChangePasscodeMessage.Send());
 					AccountMenuState = AccountState.ChangingPassword;
+				}
 			}
 			if (gui.Button("Return to login",7,0,1,1)) {
 				AccountMenuState = AccountState.Login;
@@ -378,6 +385,7 @@ public abstract class Common : MonoBehaviour {
 	}
 	private void OnInterstisialsClosed() {
 		Print ("Close");
+		Singletone<AndroidAdMobController>.instance.removeEventListener("on_interstitial_ad_closed",OnInterstisialsClosed);
 		InterstisialsClosed = true;
 	}
 	 

@@ -157,11 +157,14 @@ public class DefaultGUISkin
             }
         }
 
+        GUIStyle oldStyle = GUI.skin.horizontalScrollbarThumb;
         GUIStyle newStyle = new GUIStyle(GUI.skin.horizontalScrollbarThumb);
+        newStyle.fixedHeight = scrollBarPosition.height;
+        GUI.skin.horizontalScrollbarThumb = newStyle;
         
         value = GUI.HorizontalScrollbar(scrollBarPosition, value, size, leftValue, rightValue);
 
-        GUI.skin.horizontalScrollbarThumb = newStyle;
+        GUI.skin.horizontalScrollbarThumb = oldStyle;
 
         return value;
     }
