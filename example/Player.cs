@@ -57,14 +57,13 @@ public static class Player
 		return true;
 	}
 
-	// Presses on the first tile, moves through the others and lets go on the last.
+	// Presses on the first tile, moves through the others and lets go on the last (or where a cell has no tile).
 	public static bool Drag(IEnumerable<int[]> cells)
 	{
-		if (!Hold(cells))
-			return false;
+		bool held = Hold(cells);
 		Input.SetMouse(Input.mousePosition, false);
 		Settle();
-		return true;
+		return held;
 	}
 
 	// Presses on the first tile and moves through the others, a frame each, still holding.
@@ -152,7 +151,14 @@ public static class Player
 					&& Slide(string.Join(" ", words.Skip(1).Take(words.Length - 2)), number);
 			case "drag":
 			case "hold":
-				List<int[]> cells = words.Skip(1).Select(w => w.Split(',').Select(int.Parse).ToArray()).ToList();
+				List<int[]> cells = new List<int[]>();
+				foreach (string[] pair in words.Skip(1).Where(w => w.Length > 0).Select(w => w.Split(',')))
+				{
+					int x, y;
+					if (pair.Length != 2 || !int.TryParse(pair[0], out x) || !int.TryParse(pair[1], out y))
+						return false;
+					cells.Add(new[] { x, y });
+				}
 				return words[0] == "drag" ? Drag(cells) : Hold(cells);
 			case "key":
 				return System.Enum.TryParse(rest, out key) && Key(key);

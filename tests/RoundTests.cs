@@ -21,7 +21,7 @@ public class RoundTests
 	{
 		Play(CheatMode.None);
 		SetBoard("qqqq/qqqq/cqqq/atqq");
-		Player.Drag(new[] { At(0, 1), At(0, 0), At(1, 0) });
+		Assert.True(Player.Command("drag 0,1  0,0 1,0"));
 		Assert.Equal("Score: 9", Text("Score"));
 		Assert.Equal("cat\n", Text("CurrentWords"));
 		// The tiles above dropped into the places of the word's tiles, and new ones filled the tops.
@@ -34,6 +34,8 @@ public class RoundTests
 	{
 		Play(CheatMode.None);
 		SetBoard("qqqq/qqqq/qqqq/xzqq");
+		Assert.False(Player.Command("drag 0,0 x,0"));
+		Assert.False(Player.Command("drag 0"));
 		Player.Drag(new[] { At(0, 0), At(1, 0) });
 		Assert.Equal("Score: 0", Text("Score"));
 		Assert.Equal('x', Letter(0, 0));
