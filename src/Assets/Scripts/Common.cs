@@ -9,11 +9,11 @@ using Assets.Storage.User;
 
 public abstract class Common : MonoBehaviour {
 	//******************** Account Data
-	private Common.AccountState _AccountMenuState;
+	private AccountState _AccountMenuState;
 	private float AccountPreviousStateChange;
 	private string AccountPassword = "";
 	private string AccountNewPassword = "";
-	private string AccountNewPassword2 = "";
+	private string AccountConfirmNewPassword = "";
 	private string AccountChangePasscode = "";
 	private string AccountConfirmEmail = "";
 	private string AccountActivationCode = "";
@@ -123,13 +123,13 @@ public abstract class Common : MonoBehaviour {
 			} else {
 				gui.Label("Confirm New Password: ",5,0,1,1);
 			}
-			AccountNewPassword2 = gui.PasswordField(AccountNewPassword2,'*',5,1,1,1);
+			AccountConfirmNewPassword = gui.PasswordField(AccountConfirmNewPassword,'*',5,1,1,1);
 			if (AccountChangePasscodeMessage!=null && AccountChangePasscodeMessage.finished && AccountChangePasscodeMessage.returnMessage.errors.Count>0) {
 				gui.Label(AccountChangePasscodeMessage.printWarningsAndErrors(),6,0,1,-1);
 			}
 			if (gui.Button("Change Passcode",7,1,1,1)) {
-				AccountPasswordError = AccountNewPassword != AccountNewPassword2;
-				if (AccountNewPassword == AccountNewPassword2) {
+				AccountPasswordError = AccountNewPassword != AccountConfirmNewPassword;
+				if (AccountNewPassword == AccountConfirmNewPassword) {
 					ChangePasswordMessageType message = new ChangePasswordMessageType();
 					message.email = GameData.userLocalServices.email;
 					message.changeCode = Security.GetMd5Hash(AccountChangePasscode);
@@ -154,7 +154,7 @@ public abstract class Common : MonoBehaviour {
 				if (AccountChangePasscodeEmailMessage.success) {
 					AccountChangePasscode = "";
 					AccountNewPassword = "";
-					AccountNewPassword2 = "";
+					AccountConfirmNewPassword = "";
 					Debug.Log("Change password sent: " + AccountChangePasscodeEmailMessage.returnMessage.data);
 					AccountMenuState = AccountState.ChangePassword;
 				} else {
@@ -501,18 +501,18 @@ public abstract class Common : MonoBehaviour {
 			PlaySound(audioClip, position, AudioType.Music);
 		}
 	}
-	public void PlayRandomSoundAlways (string sound2, int min, int max, Vector3 position) {
+	public void PlayRandomSoundAlways (string soundPrefix, int min, int max, Vector3 position) {
 		int num = UnityEngine.Random.Range(min,max+1);
-		string sound = sound2 + num;
+		string sound = soundPrefix + num;
 		AudioClip audioClip = Load(sound);
 		
 		if (audioClip != null) {
 			PlaySound(audioClip, position, AudioType.Sound);
 		}
 	}
-	public void PlayRandomSound (string sound2, int min, int max, Vector3 position) {
+	public void PlayRandomSound (string soundPrefix, int min, int max, Vector3 position) {
 		int num = UnityEngine.Random.Range(min,max+1);
-		string sound = sound2 + num;
+		string sound = soundPrefix + num;
 		if (gameManager==null || !gameManager.demoMode) {
 			AudioClip audioClip = Load(sound);
 			
@@ -786,12 +786,12 @@ public abstract class Common : MonoBehaviour {
 		lastFrameRealtime = realtimeNow;
 	}
 	public void LoadLevel(string level) {
-		StartCoroutine(LoadLevel2(level,0f));
+		StartCoroutine(LoadLevelAfterDelay(level,0f));
 	}
 	public void LoadLevel(string level, float time) {
-		StartCoroutine(LoadLevel2(level,time));
+		StartCoroutine(LoadLevelAfterDelay(level,time));
 	}
-	private IEnumerator LoadLevel2(string level,float time) {
+	private IEnumerator LoadLevelAfterDelay(string level,float time) {
 		if (time>0f) {
 			yield return new WaitForSeconds(time);
 		}

@@ -704,10 +704,10 @@ public class GameManager : MonoBehaviour
 	
 	public void LoadLevel(string level, float time)//The method to switch scenes
 	{
-		StartCoroutine(LoadLevel2(level, time));
+		StartCoroutine(LoadLevelAfterDelay(level, time));
 	}
 	
-	private IEnumerator LoadLevel2(string level, float time)//The method to switch scenes
+	private IEnumerator LoadLevelAfterDelay(string level, float time)//The method to switch scenes
 	{
 		if (time > 0)  //Time before intialize.
 		{
@@ -834,22 +834,22 @@ public class HintManager : MonoBehaviour {
 
 	int findWordIndex(List<string> words, string startChacters)
 	{
-		int mid = 0;
+		int low = 0;
 		int high = words.Count - 1;
 		int attempts = 0;
-		for ( ; mid < high && attempts < 100; attempts++)
+		for ( ; low < high && attempts < 100; attempts++)
 		{
-			int middle = ((high - mid) / 2) + mid;
-			int index = startChacters.CompareTo(words[middle]);
-			if(index > 0) //compareTo or bigger than
+			int middle = ((high - low) / 2) + low;
+			int comparison = startChacters.CompareTo(words[middle]);
+			if(comparison > 0) //compareTo or bigger than
 			{
-				mid = middle + 1;
-				if(mid > words.Count - 1)
+				low = middle + 1;
+				if(low > words.Count - 1)
 				{
-					mid = words.Count - 1;
+					low = words.Count - 1;
 				}
 			}
-			else if(index < 0) //compareTo or smaller than
+			else if(comparison < 0) //compareTo or smaller than
 			{
 				high = middle - 1;
 				if(high < 0)
@@ -859,11 +859,11 @@ public class HintManager : MonoBehaviour {
 			}
 			else
 			{
-				mid = middle;
+				low = middle;
 				high = middle;
 			}	
 		}
-		return mid;
+		return low;
 	}
 	
 	void getLocalHint(string startCharacters)
