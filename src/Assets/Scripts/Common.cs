@@ -222,8 +222,6 @@ public abstract class Common : MonoBehaviour {
 				AccountPasswordError = AccountPassword != AccountConfirmPassword;
 				if (GameData.userLocalServices.email == AccountConfirmEmail && AccountPassword == AccountConfirmPassword) {
 					CreateUserMessageType message = new CreateUserMessageType();
-					
-					message = new CreateUserMessageType();
 					message.email = GameData.userLocalServices.email;
 					message.password = Security.GetMd5Hash(AccountPassword);
 					message.username = AccountUsername;
@@ -283,7 +281,6 @@ public abstract class Common : MonoBehaviour {
 			}
 			if (gui.Button("Activate",4,1,1,1)) {
 				VerifyMessageType message = new VerifyMessageType();
-				message = new VerifyMessageType();
 				message.email = GameData.userLocalServices.email;
 				message.passcode = GameData.userLocalServices.passcode;
 				message.verifyCode = AccountActivationCode;
@@ -296,7 +293,6 @@ public abstract class Common : MonoBehaviour {
 			}
 			if (gui.Button("Resend Email",4,0,1,1)) {
 				ResentVerifyEmailMessageType message = new ResentVerifyEmailMessageType();
-				message = new ResentVerifyEmailMessageType();
 				message.email = GameData.userLocalServices.email;
 				message.passcode = GameData.userLocalServices.passcode;
 				AccountResentActivateCodeMessage = new WebService();

@@ -85,11 +85,11 @@ public class DefaultGUISkin
         int buttonWidth = (width - ((columns + 1) * 10)) / columns;
         int buttonHeight = (height - ((rows + 1) * 10)) / rows;
 
-        int rectWidth = (int)(buttonWidth * columnSpan) + (10 * (columnSpan - 1));
-        int rectHeight = (int)(buttonHeight * rowSpan) + (10 * (rowSpan - 1));
+        int rectWidth = (buttonWidth * columnSpan) + (10 * (columnSpan - 1));
+        int rectHeight = (buttonHeight * rowSpan) + (10 * (rowSpan - 1));
 
-        int offsetX = (int)((buttonWidth + 10) * column) + 10 + leftPadding;
-        int offsetY = (int)((buttonHeight + 10) * row) + 10 + topPadding;
+        int offsetX = ((buttonWidth + 10) * column) + 10 + leftPadding;
+        int offsetY = ((buttonHeight + 10) * row) + 10 + topPadding;
 
         return new Rect(offsetX, offsetY, rectWidth, rectHeight);
     }
@@ -208,9 +208,7 @@ public class DefaultGUISkin
         
         Label("", row, column, rowSpan, columnSpan);
 
-        bool returnVal = GUI.Toggle(GetLocation(row, column, rowSpan, columnSpan), value, text);
-
-        return returnVal;
+        return GUI.Toggle(GetLocation(row, column, rowSpan, columnSpan), value, text);
     }
 
     public bool Toggle(bool value, string trueText, string falseText, int row, int column, int rowSpan = 1, int columnSpan = 1)

@@ -26,10 +26,8 @@ class LanguageList
   public void AddWord(string word)
   {
     words.Add(word);
-    char letter;
-    foreach (char chars in word)
+    foreach (char letter in word)
     {
-      letter = chars;
       int count = 0;
       if (!letterUsage.TryGetValue(letter.ToString(), out count))
       {

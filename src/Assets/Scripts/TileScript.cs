@@ -156,7 +156,7 @@ public class TileScript : MonoBehaviour
   {
     get
     {
-      return gameManager.BoardWidth / (float)gameManager.columns;
+      return gameManager.BoardWidth / gameManager.columns;
     }
   }
 
@@ -164,7 +164,7 @@ public class TileScript : MonoBehaviour
   {
     get
     {
-      return gameManager.BoardHeight / (float)gameManager.rows;
+      return gameManager.BoardHeight / gameManager.rows;
     }
   }
 
